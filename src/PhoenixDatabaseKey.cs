@@ -1,0 +1,10 @@
+public class PhoenixDatabaseKey
+{
+	public enum DatabaseKey
+	{
+		KRateUsVersion,
+		KPhoenixAdsBlockTime,
+		KIsAdsShow,
+		KAppInstalledTime
+	}
+}
