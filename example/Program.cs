@@ -103,16 +103,16 @@ public static class Program
 			return;
 		}
 		BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-		MethodInfo method = type.GetMethods(flags).FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length <= 1 && !m.IsGenericMethod);
-		FieldInfo field = type.GetField(names[1], flags);
-		PropertyInfo property = type.GetProperty(names[1], flags);
-		MethodInfo setter = property == null ? null : property.GetSetMethod();
-		Type valueType = method != null ? method.GetParameters().Select(p => p.ParameterType).FirstOrDefault() : field != null ? field.FieldType : setter?.GetParameters()[0].ParameterType;
-		if (method == null && field == null && setter == null)
+		MethodInfo call = type.GetMethods(flags).FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length <= 1 && !m.IsGenericMethod)
+			?? type.GetProperty(names[1], flags)?.GetSetMethod();
+		FieldInfo field = call == null ? type.GetField(names[1], flags) : null;
+		if (call == null && field == null)
 		{
 			Console.WriteLine("unknown member: " + words[0]);
 			return;
 		}
+		ParameterInfo parameter = call?.GetParameters().FirstOrDefault();
+		Type valueType = field != null ? field.FieldType : parameter?.ParameterType;
 		object value = null;
 		try
 		{
@@ -122,7 +122,7 @@ public static class Program
 			}
 			else if (valueType != null)
 			{
-				value = method != null && method.GetParameters()[0].HasDefaultValue ? method.GetParameters()[0].DefaultValue : throw new FormatException("a value is needed");
+				value = parameter != null && parameter.HasDefaultValue ? parameter.DefaultValue : throw new FormatException("a value is needed");
 			}
 		}
 		catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
@@ -130,24 +130,20 @@ public static class Program
 			Console.WriteLine("cannot convert '" + text + "' for " + words[0] + ": " + e.Message);
 			return;
 		}
-		bool isStatic = method != null ? method.IsStatic : field != null ? field.IsStatic : setter.IsStatic;
+		bool isStatic = field != null ? field.IsStatic : call.IsStatic;
 		object target = isStatic ? null : Engine.Find(type);
 		if (!isStatic && target == null)
 		{
 			Console.WriteLine("no live " + type.Name);
 			return;
 		}
-		if (method != null)
-		{
-			method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, valueType == null ? null : new[] { value }, null);
-		}
-		else if (field != null)
+		if (field != null)
 		{
 			field.SetValue(target, value);
 		}
 		else
 		{
-			setter.Invoke(target, new[] { value });
+			call.Invoke(target, BindingFlags.DoNotWrapExceptions, null, parameter == null ? null : new[] { value }, null);
 		}
 	}
 }
