@@ -71,8 +71,8 @@ public static class Program
 		for (int i = 0; i < 3; i++)
 		{
 			popUp.PopUpButtons[i] = new GameObject("Button" + i);
-			new GameObject("Button" + i + " label").transform.SetParent(popUp.PopUpButtons[i].transform);
-			popUp.PopUpButtons[i].transform.GetChild(0).gameObject.AddComponent<Text>();
+			Text label = new GameObject("Button" + i + " label").AddComponent<Text>();
+			label.transform.SetParent(popUp.PopUpButtons[i].transform);
 		}
 
 		new GameObject("Hud").AddComponent<HudScript>().HudPanel = Panel("HudPanel");

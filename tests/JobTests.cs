@@ -234,7 +234,9 @@ public class JobTests
 			Shown();
 			SceneManager.LoadScene(scene);
 			Engine.Frame();
-			Assert.EndsWith("banner removed", Shown().Split('\n', StringSplitOptions.RemoveEmptyEntries).Last(l => l.StartsWith("banner")));
+			string seen = Shown();
+			Assert.Contains("banner removed", seen);
+			Assert.DoesNotContain(" at ", seen);
 		}
 
 		SceneManager.LoadScene("ReadyScene");
