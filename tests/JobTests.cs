@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using AlneZo;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -290,6 +291,29 @@ public class JobTests
 		Engine.Frame();
 		Engine.Frame();
 		Assert.Contains("interstitial ", Shown());
+
+		// Two scene changes in a row, while the ad still loads and while a shown ad waits for
+		// its delay: each time it is shown once.
+		void TwoSceneChanges()
+		{
+			SceneManager.LoadScene("ReadyScene");
+			Engine.Run(0.1);
+			SceneManager.LoadScene("ReadyScene");
+			Engine.Frame();
+		}
+		Engine.Frame();
+		GoogleAdsScript.interstitial.Destroy();
+		PlayerManagment.isAdsAlreadyRequesting = true;
+		TwoSceneChanges();
+		PlayerManagment.isAdsAlreadyRequesting = false;
+		GoogleAdsScript.RequestInterstitial();
+		Engine.Run(1.3);
+		Assert.Single(Regex.Matches(Shown(), "interstitial "));
+
+		PlayerManagment.PageInterstitialDelay = "1";
+		TwoSceneChanges();
+		Engine.Run(1.3);
+		Assert.Single(Regex.Matches(Shown(), "interstitial "));
 	}
 
 	[Fact]

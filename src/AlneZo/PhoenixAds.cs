@@ -232,14 +232,16 @@ namespace AlneZo
         }
 
         /// <summary>
-        /// Cancelling the poll also restarts the interval timer, so a scene change never shows an
-        /// ad in the same moment as an old poll.
+        /// Cancelling the poll, the request retries and a pending show also restarts the interval
+        /// timer, so a scene change never shows an ad in the same moment as an old poll or show.
         /// </summary>
         public void SceneChanged(bool isInvokeCancel = true)
         {
             if (isInvokeCancel)
             {
                 CancelInvoke("WaitForInterstitialAds");
+                CancelInvoke("AdsRequest");
+                StopAllCoroutines();
                 PlayerManagment.GameInterstitialTime = System.DateTime.Now.Ticks.ToString();
             }
 

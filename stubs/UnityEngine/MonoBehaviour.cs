@@ -32,6 +32,11 @@ namespace UnityEngine
 		{
 			Engine.Step(this, routine);
 		}
+
+		public void StopAllCoroutines()
+		{
+			Engine.waiting.RemoveAll(w => w.behaviour == this && w.routine != null);
+		}
 	}
 
 	public class WaitForSeconds
