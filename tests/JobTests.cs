@@ -292,7 +292,7 @@ public class JobTests
 		Engine.Frame();
 		Assert.Contains("interstitial ", Shown());
 
-		// Two scene changes in a row, while the ad still loads and while a shown ad waits for
+		// Two scene changes in a row, while the ad still loads and while a ready ad waits for
 		// its delay: each time it is shown once.
 		void TwoSceneChanges()
 		{
