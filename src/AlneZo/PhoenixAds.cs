@@ -147,8 +147,8 @@ namespace AlneZo
                         PlayerManagment.InterstitialInterval = "40";
                     }
 
-                    System.DateTime date2 = new System.DateTime(System.Convert.ToInt64(PlayerManagment.GameInterstitialTime));
-                    if (System.DateTime.Now.Subtract(date2).TotalSeconds > System.Convert.ToDouble(PlayerManagment.InterstitialInterval))
+                    System.DateTime lastInterstitialTime = new System.DateTime(System.Convert.ToInt64(PlayerManagment.GameInterstitialTime));
+                    if (System.DateTime.Now.Subtract(lastInterstitialTime).TotalSeconds > System.Convert.ToDouble(PlayerManagment.InterstitialInterval))
                     {
                         if (GoogleAdsScript.IsInterstitialAdReady())
                         {
@@ -445,14 +445,14 @@ namespace AlneZo
                 DatabaseScript.SetData(PhoenixDatabaseKey.DatabaseKey.KAppInstalledTime, strAppInstalledTime, true);
             }
 
-            System.DateTime date2 = new System.DateTime(System.Convert.ToInt64(strAppInstalledTime));
+            System.DateTime appInstalledTime = new System.DateTime(System.Convert.ToInt64(strAppInstalledTime));
 
             if (PlayerManagment.MinimumInterstitialShowInSec == string.Empty)
             {
                 PlayerManagment.MinimumInterstitialShowInSec = "900";
             }
 
-            if (System.DateTime.Now.Subtract(date2).TotalSeconds >= System.Convert.ToDouble(PlayerManagment.MinimumInterstitialShowInSec))
+            if (System.DateTime.Now.Subtract(appInstalledTime).TotalSeconds >= System.Convert.ToDouble(PlayerManagment.MinimumInterstitialShowInSec))
             {
                 return true;
             }
