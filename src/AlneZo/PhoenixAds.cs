@@ -133,7 +133,7 @@ namespace AlneZo
         {
             if (PlayerManagment.IsAdsShow && PlayerManagment.IsAdminAdsShow)
             {
-                if (InterstitialAdsMinmumTime() && !AdblockDeactived())
+                if (InterstitialAdsMinimumTime() && !AdblockDeactived())
                 {
                     if (PlayerManagment.GameInterstitialTime == string.Empty)
                     {
@@ -249,7 +249,7 @@ namespace AlneZo
 
             if (PlayerManagment.IsAdsShow && PlayerManagment.IsAdminAdsShow)
             {
-                if (InterstitialAdsMinmumTime() && !AdblockDeactived())
+                if (InterstitialAdsMinimumTime() && !AdblockDeactived())
                 {
                     // Eligible players get an ad on every scene change after PageInterstitialDelay
                     // seconds; others fall back to the timed poll.
@@ -430,7 +430,7 @@ namespace AlneZo
         /// seconds, 15 minutes) or after ads were removed; the install time is stored on first
         /// call.
         /// </summary>
-        private bool InterstitialAdsMinmumTime()
+        private bool InterstitialAdsMinimumTime()
         {
             string strUserRemovedAds = DatabaseScript.GetData(PhoenixDatabaseKey.DatabaseKey.KIsAdsShow);
             if (strUserRemovedAds != string.Empty)
