@@ -42,8 +42,8 @@ public class FacebookLike : MonoBehaviour {
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             AndroidJavaObject appList = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
             int count = appList.Call<int>("size");
